@@ -13,20 +13,24 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each job played through the start's scene as a player would: taps, keys and game time.</summary>
-public class GameTests : IDisposable
+public class jGameTests : IDisposable
 {
 	readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
 	string requested;
 
-	public GameTests()
+	public jGameTests()
 	{
 		Console.SetOut(output);
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 		restart();
 	}
 
-	public void Dispose() => Console.SetOut(console);
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		Directory.Delete(Application.persistentDataPath, true);
+	}
 
 	static void restart()
 	{
