@@ -161,7 +161,7 @@ public class jGameManager : MonoSingleton<jGameManager>
 		else
 		{
 			// The letter goes into the leftmost empty slot. answerIndex stays 0 if every slot is
-			// already full.
+			// already full, and then the key is left free.
 			int answerIndex = 0;
 			for (int i = 0; i < this.answerButtons.Length; i++)
 			{
@@ -172,6 +172,8 @@ public class jGameManager : MonoSingleton<jGameManager>
 					break;
 				}
 			}
+			if (answerIndex == 0)
+				return;
 			button.setPressed(answerIndex);
 
 			// The answer is only checked once every slot holds a letter.

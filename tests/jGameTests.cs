@@ -159,6 +159,8 @@ public class jGameTests : IDisposable
 	{
 		play("tap Button_Start", "tap Button_Stage_01", "tap Key_01", "tap Key_02");
 		Assert.True(shown("Fail"));
+		play("tap Key_03");
+		Assert.False(pressed("Key_03"));
 		play("wait 2");
 		Assert.False(shown("Fail"));
 		Assert.Equal("가", label("AnswerButton_01"));
