@@ -10,6 +10,7 @@ public class jNativeManager : MonoSingleton<jNativeManager>
 	AndroidJavaClass					javaClass;
 
 	InterstitialAd						interstitial;
+	BannerView							bannerView;
 	public string						tnkHandler = "TNKHandler";
 
 	public string						unityAdsId = "YOUR_UNITY_ADS_GAME_ID";
@@ -35,7 +36,9 @@ public class jNativeManager : MonoSingleton<jNativeManager>
 
 	void RequestBanner(string adUnitId = "") 
 	{
-		BannerView bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
+		if (bannerView != null)
+			bannerView.Destroy();
+		bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
 		AdRequest request = new AdRequest.Builder().Build();
 		// Called when an ad request has successfully loaded.
 		bannerView.OnAdLoaded += HandleOnAdLoaded;
@@ -76,6 +79,8 @@ public class jNativeManager : MonoSingleton<jNativeManager>
 	void RequestInterstitial(string adUnitId)
 	{
 		// Initialize an InterstitialAd.
+		if (interstitial != null)
+			interstitial.Destroy();
 		interstitial = new InterstitialAd(adUnitId);
 		
 		// Called when an ad request has successfully loaded.

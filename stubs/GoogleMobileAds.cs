@@ -53,6 +53,12 @@ namespace GoogleMobileAds.Api
 			OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		}
 
+		public void Destroy()
+		{
+			Debug.Log("AdMob destroys " + unit);
+			loaded = false;
+		}
+
 		protected void show()
 		{
 			Debug.Log("AdMob shows " + unit);
@@ -71,6 +77,5 @@ namespace GoogleMobileAds.Api
 		public InterstitialAd(string adUnitId) : base("interstitial " + adUnitId) { }
 		public bool IsLoaded() => loaded;
 		public void Show() => show();
-		public void Destroy() => loaded = false;
 	}
 }
