@@ -53,7 +53,7 @@ public class jOtherAppsView : MonoBehaviour {
 
 			Debug.Log(myObjects[i].packageName);
 
-			GameObject obj	= Instantiate(OtherAppItem) as GameObject;
+			GameObject obj	= Instantiate(OtherAppItem);
 			obj.transform.parent = grid_OtherApps.transform;
 			obj.transform.localScale = Vector3.one;
 

@@ -208,7 +208,7 @@ public class jUIManager : MonoSingleton<jUIManager>
 
         for (int i = 0; i < stageCount; i++)
         {
-            GameObject tempObject = GameObject.Instantiate(stageButtonPrefab) as GameObject;
+            GameObject tempObject = GameObject.Instantiate(stageButtonPrefab);
 
             tempObject.transform.SetParent(grid_Stage.transform);
 
