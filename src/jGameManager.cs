@@ -59,7 +59,7 @@ public class jGameManager : MonoSingleton<jGameManager>
 		yield return new WaitForEndOfFrame();
         
 		//유아이 매니저 셋팅
-		MonoSingleton<jUIManager>.instance.initStage(this.questionData.Count);
+		jUIManager.instance.initStage(this.questionData.Count);
 
 		// This runs last in initGame; playSetQuestion null-checks it before playing.
 		this.animation_Question = this.sprite_Question.GetComponent<Animation>();

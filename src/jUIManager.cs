@@ -31,9 +31,9 @@ public class jUIManager : MonoSingleton<jUIManager>
     IEnumerator Start()
     {
 
-        MonoSingleton<jNativeManager>.instance.initBannerAd_Adfit("YOUR_ADFIT_UNIT_ID");
+        jNativeManager.instance.initBannerAd_Adfit("YOUR_ADFIT_UNIT_ID");
 
-        jUserDefine.USE_SOUND = MonoSingleton<jUserData>.instance.getUseSound();
+        jUserDefine.USE_SOUND = jUserData.instance.getUseSound();
 
         refreshSoundButton();
 
@@ -41,7 +41,7 @@ public class jUIManager : MonoSingleton<jUIManager>
         // first.
         yield return new WaitForEndOfFrame();
 
-        yield return StartCoroutine(MonoSingleton<jGameManager>.instance.initGame());
+        yield return StartCoroutine(jGameManager.instance.initGame());
 
         // Set only after initGame finishes, so sounds requested during startup can be told apart
         // from later ones.
@@ -49,7 +49,7 @@ public class jUIManager : MonoSingleton<jUIManager>
 
 		refreshGold ();
 
-        MonoSingleton<jSoundManager>.instance.playBGM("main");
+        jSoundManager.instance.playBGM("main");
 
         showScene(SceneList.Scene_Main);
     }
@@ -84,7 +84,7 @@ public class jUIManager : MonoSingleton<jUIManager>
         }
         else if (currentScene == SceneList.Scene_Main)
         {
-            MonoSingleton<jNativeManager>.instance.showMoreAppWithQuitButton();
+            jNativeManager.instance.showMoreAppWithQuitButton();
         }
     }
 
@@ -145,7 +145,7 @@ public class jUIManager : MonoSingleton<jUIManager>
         {
             jUserDefine.USE_SOUND = false;
 
-            MonoSingleton<jSoundManager>.instance.stopBGM(0f);
+            jSoundManager.instance.stopBGM(0f);
         }
         else
         {
@@ -153,20 +153,20 @@ public class jUIManager : MonoSingleton<jUIManager>
 
             jSoundManager.playSFX("button");
 
-            MonoSingleton<jSoundManager>.instance.playBGM("main");
+            jSoundManager.instance.playBGM("main");
         }
 
         refreshSoundButton();
         
 		// Saved last so the stored value matches the flag just applied to the button.
-		MonoSingleton<jUserData>.instance.setUseSound (jUserDefine.USE_SOUND);
+		jUserData.instance.setUseSound (jUserDefine.USE_SOUND);
     }
 
     public void clickedButton_Privacy()
     {
         jSoundManager.playSFX("button");
 
-        MonoSingleton<jNativeManager>.instance.openPrivacyPolicy();
+        jNativeManager.instance.openPrivacyPolicy();
     }
 
     /// <summary>
@@ -176,7 +176,7 @@ public class jUIManager : MonoSingleton<jUIManager>
     /// </summary>
     public void refreshStage()
     {
-        int clear = MonoSingleton<jUserData>.instance.getStageClear();
+        int clear = jUserData.instance.getStageClear();
 
         // stageButtons is null until creatStage has run, so this must not be called before
         // initStage.
@@ -254,12 +254,12 @@ public class jUIManager : MonoSingleton<jUIManager>
 
         showScene(SceneList.Scene_Game);
 
-        MonoSingleton<jGameManager>.instance.setQuestion();
+        jGameManager.instance.setQuestion();
     }
 
     public void refreshGold()
     {
-        int gold = MonoSingleton<jUserData>.instance.getGold();
+        int gold = jUserData.instance.getGold();
 
         // "N0" adds group separators, e.g. 12500 shows as 12,500.
         label_Gold.text = gold.ToString("N0");

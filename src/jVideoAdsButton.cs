@@ -19,7 +19,7 @@ public class jVideoAdsButton : MonoBehaviour
 
     public void refreshButton()
     {
-        var oldDate = MonoSingleton<jUserData>.instance.getVideoAdsTime();
+        var oldDate = jUserData.instance.getVideoAdsTime();
 
         var nowDate = DateTime.Now;
 
