@@ -208,9 +208,7 @@ public class jGameManager : MonoSingleton<jGameManager>
 			tempAnswer += this.answerButtons[i].buttonChar;
 		}
 
-		string answer = this.currentData.answer;
-
-		if (answer.Equals(tempAnswer))
+		if (this.currentData.answer.Equals(tempAnswer))
 		{
             this.StartCoroutine("stageSuccess");
 		}

@@ -24,9 +24,7 @@ public class jUserData : MonoSingleton<jUserData> {
             return true;
         }
 
-        bool useSound = ES2.Load<bool>(USER_DATA_SOUND);
-
-        return useSound;
+        return ES2.Load<bool>(USER_DATA_SOUND);
     }
 
     public void setStageClear(int cleared)
@@ -63,9 +61,7 @@ public class jUserData : MonoSingleton<jUserData> {
             return 50;
         }
 
-        int gold = ES2.Load<int>(USER_DATA_GOLD);
-
-        return gold;
+        return ES2.Load<int>(USER_DATA_GOLD);
     }
 
     /// <summary>
@@ -86,13 +82,10 @@ public class jUserData : MonoSingleton<jUserData> {
         // available.
         if (!ES2.Exists(VIDEO_ADS_TIME))
         {
-            DateTime temp = DateTime.Now;
-            return temp;
+            return DateTime.Now;
         }
 
-        DateTime time = ES2.Load<DateTime>(VIDEO_ADS_TIME);
-
-        return time;
+        return ES2.Load<DateTime>(VIDEO_ADS_TIME);
     }
 
     /// <summary>
@@ -101,8 +94,6 @@ public class jUserData : MonoSingleton<jUserData> {
     /// </summary>
     public void setVideoAdsTime()
     {
-        var currentUtcDate = DateTime.Now;
-        var videoUtcDate = currentUtcDate.AddSeconds(jUserDefine.USERVALUE_VIDEOADS_DURATION);
-        ES2.Save(videoUtcDate, VIDEO_ADS_TIME);
+        ES2.Save(DateTime.Now.AddSeconds(jUserDefine.USERVALUE_VIDEOADS_DURATION), VIDEO_ADS_TIME);
     }
 }

@@ -60,11 +60,9 @@ public class jVideoAdsButton : MonoBehaviour
 
         if (resumeWaitCount == 0)
         {
-            int tempInt = (int)remainingTime;
             // Truncated to whole seconds, so 59.7 shows as 00:59.
-            TimeSpan convertTimeSpan = TimeSpan.FromSeconds(tempInt);
-            string tempString = string.Format("{0:D2}:{1:D2}", convertTimeSpan.Minutes, convertTimeSpan.Seconds);
-            label_Timer.text = tempString;
+            TimeSpan convertTimeSpan = TimeSpan.FromSeconds((int)remainingTime);
+            label_Timer.text = string.Format("{0:D2}:{1:D2}", convertTimeSpan.Minutes, convertTimeSpan.Seconds);
             resumeWaitCount = 20;
         }
 
