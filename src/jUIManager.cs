@@ -178,7 +178,7 @@ public class jUIManager : MonoSingleton<jUIManager>
     {
         int clear = jUserData.instance.getStageClear();
 
-        // stageButtons is null until creatStage has run, so this must not be called before
+        // stageButtons is null until createStage has run, so this must not be called before
         // initStage.
         for(int i=0;i<stageButtons.Length;i++)
         {
@@ -195,10 +195,10 @@ public class jUIManager : MonoSingleton<jUIManager>
 
     public void initStage(int count)
     {
-        StartCoroutine(creatStage(count));
+        StartCoroutine(createStage(count));
     }
 
-    IEnumerator creatStage(int stageCount)
+    IEnumerator createStage(int stageCount)
     {
         stageButtons = new jStageButton[stageCount];
         GameObject stageButtonPrefab = Resources.Load("Prefab/StageButton") as GameObject;
