@@ -543,9 +543,3 @@ namespace UnityEngine
 		internal override bool due(bool endOfFrame) => !endOfFrame && ((IAsyncResult)download).AsyncWaitHandle.WaitOne();
 	}
 }
-
-namespace UnityEngine.UI
-{
-	/// <summary>Holds the namespace: the scripts import it and use none of it.</summary>
-	internal static class Namespace { }
-}
