@@ -78,9 +78,9 @@ public class jNativeManager : MonoSingleton<jNativeManager>
 	#endregion
 	void RequestInterstitial(string adUnitId)
 	{
-		// Initialize an InterstitialAd.
 		if (interstitial != null)
 			interstitial.Destroy();
+		// Initialize an InterstitialAd.
 		interstitial = new InterstitialAd(adUnitId);
 		
 		// Called when an ad request has successfully loaded.
