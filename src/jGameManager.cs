@@ -42,7 +42,7 @@ public class jGameManager : MonoSingleton<jGameManager>
 		yield return new WaitForEndOfFrame();
 		
 		//버튼 셋팅
-		EventDelegate keypadButtonDelegate = new EventDelegate(this.gameObject.GetComponent<jGameManager>(), "clickedButton_Keypad");
+		EventDelegate keypadButtonDelegate = new EventDelegate(this, "clickedButton_Keypad");
         for (int i = 0; i < keypadButtons.Length; i++)
         {
             // Keypad indices start at 1 because usingIndex uses 0 to mean free. Answer slots store
@@ -101,7 +101,7 @@ public class jGameManager : MonoSingleton<jGameManager>
 		// There is one slot per answer character, so a 4-letter answer gets 4 slots.
 		this.answerButtons = new jAnswerButton[currentAnswer.Length];
 		GameObject answerButtonPrefab = Resources.Load("Prefab/AnswerButton") as GameObject;
-		EventDelegate answerButtonDelegate = new EventDelegate(this.gameObject.GetComponent<jGameManager>(), "clickedButton_Answer");
+		EventDelegate answerButtonDelegate = new EventDelegate(this, "clickedButton_Answer");
 		for (int i = 0; i < currentAnswer.Length; i++)
 		{
 			GameObject newAnswerButton = GameObject.Instantiate(answerButtonPrefab);

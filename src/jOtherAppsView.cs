@@ -61,7 +61,7 @@ public class jOtherAppsView : MonoBehaviour {
 
 			obj.GetComponent<jOtherAppItem>().setTexture(myObjects[i]);
 
-			EventDelegate onClick = new EventDelegate(gameObject.GetComponent<jOtherAppsView>(), "clickedButton_MarketLink");
+			EventDelegate onClick = new EventDelegate(this, "clickedButton_MarketLink");
 			EventDelegate.Parameter parameter = new EventDelegate.Parameter();
 			parameter.obj = obj.GetComponent<jOtherAppItem>();
 			parameter.expectedType = typeof(jOtherAppItem);
