@@ -125,7 +125,7 @@ public class jNativeManager : MonoSingleton<jNativeManager>
 	#endregion
 	#endregion
 
-	#region AdFit
+	#region AdMob
 	public void showMiddleAd_Admob(string adkey)
 	{
 		RequestInterstitial(adkey);
